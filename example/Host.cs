@@ -47,14 +47,7 @@ public static class Host
 				Scenes.Ui.SendMessage("FncBtn" + char.ToUpper(words[1][0]) + words[1].Substring(1) + "Value", words[0] == "hold");
 				break;
 			case "drive": reply = Drive(words[1], words.Length > 2 ? Number(words[2]) : 0f); break;
-			case "ram":
-				reply = Drive("target", Number(words[1]));
-				if(reply == "")
-				{
-					GameObject car = GameObject.FindGameObjectWithTag("Player");
-					Goal("target", car).SendMessage("OnCollisionEnter", new Collision { gameObject = car, relativeVelocity = car.GetComponent<Rigidbody>().velocity });
-				}
-				break;
+			case "ram": reply = Drive("target", Number(words[1]), true); break;
 			case "pref":
 				// The scripts read these two as whole numbers and the rest as decimals.
 				if(words[1] == "CurrentCarId" || words[1] == "CurrentMoney") PlayerPrefs.SetInt(words[1], int.Parse(words[2]));
@@ -102,8 +95,9 @@ public static class Host
 		}
 	}
 
-	// The car arrives at the place moving at the speed; the engine then reports a collectible it touched.
-	static string Drive(string place, float speed)
+	// The car arrives at the place moving at the speed; the engine then reports a collectible it touched, or the hit
+	// when it rams the target.
+	static string Drive(string place, float speed, bool ram = false)
 	{
 		GameObject car = GameObject.FindGameObjectWithTag("Player");
 		GameObject goal = car == null ? null : Goal(place, car);
@@ -113,6 +107,7 @@ public static class Host
 		car.transform.position = goal.transform.position + (place == "target" ? new Vector3(3, 0, 0) : Vector3.zero);
 		body.velocity = car.transform.forward * speed;
 		if(place == "pickup") goal.SendMessage("OnTriggerEnter", car.GetComponent<Collider>());
+		if(ram) goal.SendMessage("OnCollisionEnter", new Collision { gameObject = car, relativeVelocity = body.velocity });
 		return "";
 	}
 
