@@ -49,8 +49,8 @@ public class GameUi : MonoBehaviour
 
 	void Awake()
 	{
-		// AdColony callbacks and UI lookups are wired only in the gameplay scene; Update and the
-		// button handlers assume these fields are set.
+		// AdColony callbacks and UI lookups are wired only in the gameplay scene; Update does its
+		// work only there, and the button handlers assume these fields are set.
 		if(Application.loadedLevelName == "S1_GamePlay")
 		{
 			AdColony.OnVideoFinished = OnVideoFinished;
@@ -144,6 +144,11 @@ public class GameUi : MonoBehaviour
 	// Update is called once per frame
 	void Update () 
 	{
+		// Outside the gameplay scene Awake looked up none of the fields used below.
+		if(Application.loadedLevelName != "S1_GamePlay")
+		{
+			return;
+		}
 		// Escape toggles the quit panel and pauses or resumes play with it.
 		if(Input.GetKeyUp(KeyCode.Escape))
 		{
@@ -529,6 +534,11 @@ public class GameUi : MonoBehaviour
 	private void OnVideoFinished(
 		bool 			ad_was_shown)
 	{
+		// A video that failed or was skipped saves nothing; Save Me stays on offer.
+		if(ad_was_shown == false)
+		{
+			return;
+		}
 		Btn_SaveMe.transform.FindChild("Txt_AdColony").GetComponent<Text>().text = string.Empty;
 		Pnl_SelectMission.transform.parent.GetComponent<Image>().enabled=false;
 		Pnl_MissionComplete.transform.parent.GetComponent<Animator>().SetBool("Open", false);

@@ -173,8 +173,8 @@ public class SceneManager : MonoBehaviour {
 			case 1:
 				Flt_DistanceToTarget = Vector3.Distance(Player.transform.position, Missions[Int_MissionEnd].transform.position);
 				if (!isGamePaused) {
-					// Only type 1 checks the pause flag, and it keeps counting down before the
-					// mission starts; Start methods reset it.
+					// Type 1 keeps counting down before the mission starts; Start methods reset
+					// it.
 					MissionTimeRemaining -= Time.deltaTime;
 				}
 				if (MissionStarted == true) {
@@ -198,7 +198,9 @@ public class SceneManager : MonoBehaviour {
 			case 2:
 				Flt_DistanceToTarget = Vector3.Distance(Player.transform.position, Missions[Int_MissionEnd].transform.position);
 				if (MissionStarted == true ) {
-					MissionTimeRemaining -= Time.deltaTime;
+					if (!isGamePaused) {
+						MissionTimeRemaining -= Time.deltaTime;
+					}
 					if (MissionTimeRemaining <= 0) {
 						Txt_MissionTime.text = string.Empty;
 						GameObject.Find("Pnl_MissionComplete").transform.Find("Txt_Label").GetComponent<Text>().text = "Mission Failed";
@@ -210,8 +212,8 @@ public class SceneManager : MonoBehaviour {
 				FncMissionStart();
 				if (Flt_DistanceToTarget < 3 && Missions[Int_MissionEnd].activeInHierarchy == true) {
 					if (GameObject.FindGameObjectWithTag ("PoliceCar") != null) {
-						// Only the first object tagged PoliceCar is measured, not the nearest one.
-						if (Vector3.Distance(Player.transform.position, GameObject.FindGameObjectWithTag("PoliceCar").transform.position) > 80) {
+						// The nearest object tagged PoliceCar decides.
+						if (GameObject.FindGameObjectsWithTag("PoliceCar").Min(p => Vector3.Distance(Player.transform.position, p.transform.position)) > 80) {
 							Txt_MissionTime.text = string.Empty;
 							Txt_CopNear.text = string.Empty;
 							GameObject.Find("Pnl_MissionComplete").transform.Find("Txt_Label").GetComponent<Text>().text = "Mission Completed";
@@ -231,7 +233,9 @@ public class SceneManager : MonoBehaviour {
 			case 3:
 				Flt_DistanceToTarget = Vector3.Distance(Player.transform.position, EnemyVehicle.position);
 				if (MissionStarted == true) {
-					MissionTimeRemaining -= Time.deltaTime;
+					if (!isGamePaused) {
+						MissionTimeRemaining -= Time.deltaTime;
+					}
 					if (MissionTimeRemaining <= 0) {
 						Txt_MissionTime.text = string.Empty;
 						GameObject.Find("Pnl_MissionComplete").transform.Find("Txt_Label").GetComponent<Text>().text = "Mission Failed";

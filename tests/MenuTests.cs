@@ -12,6 +12,10 @@ public class MenuTests : GameTest
 		Assert.True(AdColony.IsV4VCAvailable("YOUR_ADCOLONY_ZONE_ID_1"));
 		Assert.True(AdmobAd.Instance().InterstitialLoaded);
 		Assert.Equal("Main Menu", GoogleAnalytics.Instance.LastScreen);
+		// The play screen's script in the menu does nothing each frame, and the menu's back key still works.
+		Load("S0_MainMenu", () => new GameObject("GameManager").AddComponent<GameUi>());
+		Run("key Escape");
+		Assert.NotNull(GameObject.Find("Pnl_Quit"));
 	}
 
 	[Fact]

@@ -206,14 +206,18 @@ public class PlayTests : GameTest
 	}
 
 	[Fact]
-	public void PauseStopsTheAudioAndHoldsTheCarUntilResume()
+	public void PauseStopsTheAudioTheCarAndTheMissionTimeUntilResume()
 	{
 		Play();
+		Run("drive marker", "click Btn_MissionType3");
 		AudioSource music = Get<AudioSource>("GameAudio");
 		AudioSource siren = Car.GetComponentInChildren<AudioSource>();
 		Run("click Btn_Pause");
 		Assert.True(SceneManager.isGamePaused && music.Paused && !siren.enabled);
 		Assert.Equal("the car is held in place\n", Run("drive pickup"));
+		string time = Text("Txt_MissionTime");
+		Run("wait 5");
+		Assert.Equal(time, Text("Txt_MissionTime"));
 		Run("click Btn_Resume");
 		Assert.Null(GameObject.Find("Pnl_Pause"));
 		Assert.True(!SceneManager.isGamePaused && !music.Paused && siren.enabled);
