@@ -393,8 +393,8 @@ public class SceneManager : MonoBehaviour {
 	}
 
 	private void FncSpawnDirectionalArrow () {	
-		GameObject Whatever = Instantiate(DirectionalArrow, Player.transform.position, Player.transform.rotation) as GameObject;
-		DirectionalArrowScript = Whatever.GetComponent<DirectionalArrow>();
+		GameObject SpawnedArrow = Instantiate(DirectionalArrow, Player.transform.position, Player.transform.rotation) as GameObject;
+		DirectionalArrowScript = SpawnedArrow.GetComponent<DirectionalArrow>();
 	}
 
 	private void HideTxtCopNear() {
