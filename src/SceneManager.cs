@@ -21,7 +21,7 @@ public class SceneManager : MonoBehaviour {
 	public static GameObject Target;
 	public static GameObject TargetFixedPosition;	
 
-	private GameObject CivilianVehiclesParent, EnemyVehicleTrackParent, Player;
+	private GameObject EnemyVehiclesParent, EnemyVehicleTrackParent, Player;
 	private GameObject[] PoliceSpawnPoints;
 	private bool MissionStarted, EnemyVehicleDestroyed, canPoliceCarSpawn = true;
 	private int[] PoliceSpawnPointIds;
@@ -72,7 +72,7 @@ public class SceneManager : MonoBehaviour {
 	}
 		
 	private void FncGetGameObjects() {
-		CivilianVehiclesParent = GameObject.Find("EnemyVehicles");
+		EnemyVehiclesParent = GameObject.Find("EnemyVehicles");
 		EnemyVehicleTrackParent = GameObject.Find("EnemyVehicleTracks");
 		GcObjectSpawnerScript = GetComponent<GcObjectSpawner>();
 		Txt_MissionTime = GameObject.Find("Txt_MissionTime").GetComponent<Text>();
@@ -349,16 +349,16 @@ public class SceneManager : MonoBehaviour {
 	}
 
 	public void FncStartMissionType3 () {
-		Int_Parent = Random.Range(0, CivilianVehiclesParent.transform.childCount);
+		Int_Parent = Random.Range(0, EnemyVehiclesParent.transform.childCount);
 		// The target car is chosen from the same child group index as its track, so the two
 		// parents must list their children in matching order.
-		Int_ChildVehicle = Random.Range(0, CivilianVehiclesParent.transform.GetChild(Int_Parent).transform.childCount);
+		Int_ChildVehicle = Random.Range(0, EnemyVehiclesParent.transform.GetChild(Int_Parent).transform.childCount);
 	
 		EnemyVehicleTrack = EnemyVehicleTrackParent.transform.GetChild(Int_Parent);
 		EnemyVehicleTrack.gameObject.SetActive(true);
 
 		Debug.Log("Vehicle Track: "+EnemyVehicleTrack.name);
-		EnemyVehicle = CivilianVehiclesParent.transform.GetChild(Int_Parent).GetChild(Int_ChildVehicle);
+		EnemyVehicle = EnemyVehiclesParent.transform.GetChild(Int_Parent).GetChild(Int_ChildVehicle);
 		EnemyVehicle.gameObject.SetActive(true);
 		Flt_DistanceInMissionPoints = Vector3.Distance(Missions[Int_MissionStart].transform.position, EnemyVehicle.position); 
 		// One second per 6 units, with a floor of 100: 900 units gives 150 s.
